@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+
+
+public class IInteractableManager : MonoBehaviour
+{
+
+  private List<InputHandler.IInteractable> interactables;
+
+  private void IntiializeIIneractableManager() {
+    this.interactables = new List<InputHandler.IInteractable>();
+
+    MonoBehaviour[] MonoBehaviour_List = FindObjectsOfType<MonoBehaviour>();
+    foreach (MonoBehaviour item in MonoBehaviour_List)
+    {
+      if(item is InputHandler.IInteractable) {
+        this.interactables.Add((InputHandler.IInteractable) item);
+      }
+    }
+
+    return;
+  }
+
+  public static void AddInteractable(IInteractableManager interactable_manager, InputHandler.IInteractable interactable_script) {
+    interactable_manager.interactables.Add(interactable_script);
+  }
+
+    public static void RemoveInteractable(IInteractableManager interactable_manager, InputHandler.IInteractable interactable_script) {
+    interactable_manager.interactables.Remove(interactable_script);
+  }
+
+  public static List<InputHandler.IInteractable> RetrieveInteractableList(IInteractableManager interactable_manager) {
+    return interactable_manager.interactables;
+  }
+  private void Start()
+  {
+    IntiializeIIneractableManager();
+  }
+
+  //-------------------------------------------------
+  // Function: Update() 
+  // Params: N/A
+  // Returns: nothing
+  //-------------------------------------------------
+  private void Update()
+  {
+
+  }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class Math
+{
+  public static float DotProduct2D(Vector2 source, Vector2 target) {
+    return (source.x * target.x + (source.y * target.y));
+  }
+
+  public static float RetreiveMagnitude(Vector2 source) {
+    return Mathf.Sqrt(DotProduct2D(source, source));
+  }
+
+  public static Vector2 RetreiveDirectionVector(Vector2 source, Vector2 target, bool normalized) {
+    Vector2 direction = new Vector2(target.x - source.x, target.y - source.y);
+
+    bool x_negative = direction.x < 0;
+    bool y_negative = direction.y < 0;
+
+    if(x_negative) { direction.x *= -1.0f; }
+    if(y_negative) { direction.y *= -1.0f; }
+
+    if(normalized) {
+      float magnitude = RetreiveMagnitude(direction);
+      
+      direction.x /= magnitude;
+      direction.y /= magnitude;
+
+      if(x_negative) { direction.x *= -1.0f; }
+      if(y_negative) { direction.y *= -1.0f; }
+
+      return direction;
+    } else {
+      return direction;    
+    }
+  }
+
+
+  public static float DistanceBetweenTwoObjects(GameObject source, GameObject target) {
+    Vector3 source_position = source.transform.position;
+    Vector3 target_position = target.transform.position;
+
+
+    float dist_x = Mathf.Pow(target_position.x - source_position.x, 2);
+    float dist_y = Mathf.Pow(target_position.y - source_position.y, 2);
+    
+    return Mathf.Sqrt(dist_x + dist_y);
+  }
+}
