@@ -27,10 +27,9 @@ namespace UnityEngine
       return clone;
     }
 
-    // a GameObject leaves the scene at the end of the frame; a component is taken off at once
+    // a GameObject leaves the scene at the end of the frame
     public static void Destroy(Object obj) {
       if (obj is GameObject game_object) { Scene.destroyed.Add(game_object); }
-      if (obj is Component component) { component.gameObject.components.Remove(component); }
     }
 
     public static T FindObjectOfType<T>() where T : Object {
@@ -104,9 +103,6 @@ namespace UnityEngine
   {
     internal bool started;
   }
-
-  // no component: GetComponent never finds one
-  public class ScriptableObject : Object { }
 
   public class SerializeField : Attribute { }
 }

@@ -65,9 +65,9 @@ public class BossBullet : MonoBehaviour
   }
   private void Update()
   {
+    RunExistenceTimer();
     if(is_dying) {
-      Destroy(this.GetComponent<ScriptableObject>());
-      Destroy(this);
+      Destroy(gameObject);
     }
 
 
