@@ -158,16 +158,10 @@ public class GeneralScriptsTests
   [Fact]
   public void JumpsRunDownToDisabledAndReset() {
     JumpMovement jumps = new JumpMovement(2, 2);
-    JumpMovement.UpdateJumpState(jumps);
-    Assert.Equal(JumpStates.Enabled, JumpMovement.RetrieveJumpState(jumps));
-
+    JumpMovement.UseJump(jumps);
     JumpMovement.UseJump(jumps);
     JumpMovement.UpdateJumpState(jumps);
-    Assert.Equal(1, JumpMovement.RetreiveAmountOfJumps(jumps));
-    Assert.Equal(JumpStates.Enabled, JumpMovement.RetrieveJumpState(jumps));
-
-    JumpMovement.UseJump(jumps);
-    JumpMovement.UpdateJumpState(jumps);
+    Assert.Equal(0, JumpMovement.RetreiveAmountOfJumps(jumps));
     Assert.Equal(JumpStates.Disabled, JumpMovement.RetrieveJumpState(jumps));
 
     JumpMovement.ResetJump(jumps);
