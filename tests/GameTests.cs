@@ -241,7 +241,9 @@ public class GameTests
     Example.BuildScene();
     Run(2);
     BossBullet bullet = Object.FindObjectOfType<BossBullet>();
-    Assert.Equal(new Vector2(2.5f, 0.0f), bullet.GetComponent<Rigidbody2D>().velocity);
+    Vector2 velocity = bullet.GetComponent<Rigidbody2D>().velocity;
+    Assert.Equal(1.7678f, velocity.x, 3);
+    Assert.Equal(1.7678f, velocity.y, 3);
 
     Run(95);
     Assert.Equal(3, Object.FindObjectsOfType<BossBullet>().Length);

@@ -198,6 +198,7 @@ public class GeneralScriptsTests
     Assert.Equal(11.0f, Math.DotProduct2D(new Vector2(1.0f, 2.0f), new Vector2(3.0f, 4.0f)));
     Assert.Equal(5.0f, Math.RetreiveMagnitude(new Vector2(3.0f, -4.0f)));
     Assert.Equal(new Vector2(3.0f, 4.0f), Math.RetreiveDirectionVector(new Vector2(1.0f, 1.0f), new Vector2(4.0f, 5.0f), false));
+    Assert.Equal(new Vector2(-3.0f, -4.0f), Math.RetreiveDirectionVector(new Vector2(1.0f, 1.0f), new Vector2(-2.0f, -3.0f), false));
 
     GameObject source = new GameObject("Source");
     GameObject target = new GameObject("Target");

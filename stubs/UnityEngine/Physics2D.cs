@@ -19,6 +19,14 @@ namespace UnityEngine
       velocity = velocity + force * (scale / mass);
     }
 
+    // the force is turned by the body's rotation, as a force given in its own space
+    public void AddRelativeForce(Vector2 relative_force, ForceMode2D mode = ForceMode2D.Force) {
+      double radians = transform.eulerAngles.z * System.Math.PI / 180.0;
+      float cos = (float)System.Math.Cos(radians);
+      float sin = (float)System.Math.Sin(radians);
+      AddForce(new Vector2(relative_force.x * cos - relative_force.y * sin, relative_force.x * sin + relative_force.y * cos), mode);
+    }
+
     public void SetRotation(float angle) {
       transform.eulerAngles.z = angle;
     }

@@ -30,6 +30,9 @@ public class Math
 
       return direction;
     } else {
+      if(x_negative) { direction.x *= -1.0f; }
+      if(y_negative) { direction.y *= -1.0f; }
+
       return direction;    
     }
   }

@@ -56,7 +56,7 @@ public class BossBullet : MonoBehaviour
   }
   private void FixedUpdate() {
     if(firable) {
-      rigid_body.AddForce(new Vector2(5.0f, 0.0f), ForceMode2D.Impulse);
+      rigid_body.AddRelativeForce(new Vector2(5.0f, 0.0f), ForceMode2D.Impulse);
       firable = false;
     }
 
