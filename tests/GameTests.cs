@@ -123,13 +123,13 @@ public class GameTests
 
     Run(1, KeyCode.E);
     Vector2 toward = new Vector2(bubble.transform.position.x, bubble.transform.position.y) + player_body.position * -1.0f;
-    Assert.Equal(5.0f, Math.RetreiveMagnitude(player_body.velocity), 3);
+    Assert.Equal(5.0f, Math.RetrieveMagnitude(player_body.velocity), 3);
     Assert.Equal(toward.y / toward.x, player_body.velocity.y / player_body.velocity.x, 3);
     Assert.Equal(new Color(125, 0, 0, 1), ColorOf(bubble));
 
     Run(1);
     Run(1, KeyCode.E);
-    Assert.True(Math.RetreiveMagnitude(player_body.velocity) < 5.0f);
+    Assert.True(Math.RetrieveMagnitude(player_body.velocity) < 5.0f);
   }
 
   [Fact]

@@ -135,20 +135,20 @@ public class GeneralScriptsTests
   public void TimerRunsToFinishedAndResets() {
     StandardTimer timer = new StandardTimer(0.05f);
     StandardTimer.RunTimer(timer);
-    Assert.Equal(TimerStates.Waiting, StandardTimer.RetreiveTimerState(timer));
+    Assert.Equal(TimerStates.Waiting, StandardTimer.RetrieveTimerState(timer));
     Assert.Equal(0.0f, StandardTimer.GetTimePassed(timer));
 
     StandardTimer.StartTimer(timer);
     StandardTimer.RunTimer(timer);
     StandardTimer.RunTimer(timer);
-    Assert.Equal(TimerStates.Running, StandardTimer.RetreiveTimerState(timer));
+    Assert.Equal(TimerStates.Running, StandardTimer.RetrieveTimerState(timer));
     Assert.Equal(2 * Time.deltaTime, StandardTimer.GetTimePassed(timer));
 
     StandardTimer.RunTimer(timer);
-    Assert.Equal(TimerStates.Finished, StandardTimer.RetreiveTimerState(timer));
+    Assert.Equal(TimerStates.Finished, StandardTimer.RetrieveTimerState(timer));
 
     StandardTimer.ResetTimer(timer);
-    Assert.Equal(TimerStates.Waiting, StandardTimer.RetreiveTimerState(timer));
+    Assert.Equal(TimerStates.Waiting, StandardTimer.RetrieveTimerState(timer));
     Assert.Equal(0.0f, StandardTimer.GetTimePassed(timer));
   }
 
@@ -161,12 +161,12 @@ public class GeneralScriptsTests
     JumpMovement.UseJump(jumps);
     JumpMovement.UseJump(jumps);
     JumpMovement.UpdateJumpState(jumps);
-    Assert.Equal(0, JumpMovement.RetreiveAmountOfJumps(jumps));
+    Assert.Equal(0, JumpMovement.RetrieveAmountOfJumps(jumps));
     Assert.Equal(JumpStates.Disabled, JumpMovement.RetrieveJumpState(jumps));
 
     JumpMovement.ResetJump(jumps);
     JumpMovement.UpdateJumpState(jumps);
-    Assert.Equal(2, JumpMovement.RetreiveAmountOfJumps(jumps));
+    Assert.Equal(2, JumpMovement.RetrieveAmountOfJumps(jumps));
     Assert.Equal(JumpStates.Enabled, JumpMovement.RetrieveJumpState(jumps));
   }
 
@@ -196,9 +196,9 @@ public class GeneralScriptsTests
   [Fact]
   public void MathGivesDotMagnitudeDirectionAndDistance() {
     Assert.Equal(11.0f, Math.DotProduct2D(new Vector2(1.0f, 2.0f), new Vector2(3.0f, 4.0f)));
-    Assert.Equal(5.0f, Math.RetreiveMagnitude(new Vector2(3.0f, -4.0f)));
-    Assert.Equal(new Vector2(3.0f, 4.0f), Math.RetreiveDirectionVector(new Vector2(1.0f, 1.0f), new Vector2(4.0f, 5.0f), false));
-    Assert.Equal(new Vector2(-3.0f, -4.0f), Math.RetreiveDirectionVector(new Vector2(1.0f, 1.0f), new Vector2(-2.0f, -3.0f), false));
+    Assert.Equal(5.0f, Math.RetrieveMagnitude(new Vector2(3.0f, -4.0f)));
+    Assert.Equal(new Vector2(3.0f, 4.0f), Math.RetrieveDirectionVector(new Vector2(1.0f, 1.0f), new Vector2(4.0f, 5.0f), false));
+    Assert.Equal(new Vector2(-3.0f, -4.0f), Math.RetrieveDirectionVector(new Vector2(1.0f, 1.0f), new Vector2(-2.0f, -3.0f), false));
 
     GameObject source = new GameObject("Source");
     GameObject target = new GameObject("Target");
@@ -208,7 +208,7 @@ public class GeneralScriptsTests
 
   [Fact]
   public void NormalizedDirectionKeepsItsSigns() {
-    Vector2 direction = Math.RetreiveDirectionVector(new Vector2(1.0f, 1.0f), new Vector2(-2.0f, -3.0f), true);
+    Vector2 direction = Math.RetrieveDirectionVector(new Vector2(1.0f, 1.0f), new Vector2(-2.0f, -3.0f), true);
     Assert.Equal(-0.6f, direction.x, 5);
     Assert.Equal(-0.8f, direction.y, 5);
   }

@@ -6,11 +6,11 @@ public class Math
     return (source.x * target.x + (source.y * target.y));
   }
 
-  public static float RetreiveMagnitude(Vector2 source) {
+  public static float RetrieveMagnitude(Vector2 source) {
     return Mathf.Sqrt(DotProduct2D(source, source));
   }
 
-  public static Vector2 RetreiveDirectionVector(Vector2 source, Vector2 target, bool normalized) {
+  public static Vector2 RetrieveDirectionVector(Vector2 source, Vector2 target, bool normalized) {
     Vector2 direction = new Vector2(target.x - source.x, target.y - source.y);
 
     bool x_negative = direction.x < 0;
@@ -20,7 +20,7 @@ public class Math
     if(y_negative) { direction.y *= -1.0f; }
 
     if(normalized) {
-      float magnitude = RetreiveMagnitude(direction);
+      float magnitude = RetrieveMagnitude(direction);
       
       direction.x /= magnitude;
       direction.y /= magnitude;

@@ -21,7 +21,7 @@ public class Boss : MonoBehaviour {
     Debug.Log("init boss_bullet_summon_cooldown+timer");
   }
   private void SummonBossBullet() {
-    switch(StandardTimer.RetreiveTimerState(boss_bullet_summon_cooldown_timer)) {
+    switch(StandardTimer.RetrieveTimerState(boss_bullet_summon_cooldown_timer)) {
       case TimerStates.Waiting:
         StandardTimer.StartTimer(boss_bullet_summon_cooldown_timer);
 
@@ -70,28 +70,28 @@ public class Boss : MonoBehaviour {
 
     if(current_movement == 0) {
       rigid_body.AddForce(up_force);
-      if(StandardTimer.RetreiveTimerState(timer) == TimerStates.Finished) {
+      if(StandardTimer.RetrieveTimerState(timer) == TimerStates.Finished) {
         current_movement += 1;
         StandardTimer.ResetTimer(timer);
       }
     } else if(current_movement == 1) {
       rigid_body.velocity = new Vector2(0.0f, 0.0f);
       
-      if(StandardTimer.RetreiveTimerState(timer) == TimerStates.Finished) {
+      if(StandardTimer.RetrieveTimerState(timer) == TimerStates.Finished) {
         current_movement += 1;
         StandardTimer.ResetTimer(timer);;
       }
     } else if(current_movement == 2) {
       rigid_body.AddForce(down_force);
       
-      if(StandardTimer.RetreiveTimerState(timer) == TimerStates.Finished) {
+      if(StandardTimer.RetrieveTimerState(timer) == TimerStates.Finished) {
         current_movement += 1;
         StandardTimer.ResetTimer(timer);
       }
     } else {
       rigid_body.velocity = new Vector3(0.0f, 0.0f);
 
-      if(StandardTimer.RetreiveTimerState(timer) == TimerStates.Finished) {
+      if(StandardTimer.RetrieveTimerState(timer) == TimerStates.Finished) {
         current_movement = 0;
         StandardTimer.ResetTimer(timer);
       }

@@ -23,7 +23,7 @@ public class BossBullet : MonoBehaviour
     StandardTimer.StartTimer(existence_timer);
     StandardTimer.RunTimer(existence_timer);
 
-    if(StandardTimer.RetreiveTimerState(existence_timer) == TimerStates.Finished) {
+    if(StandardTimer.RetrieveTimerState(existence_timer) == TimerStates.Finished) {
       is_dying = true;
     }
 

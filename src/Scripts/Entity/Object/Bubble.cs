@@ -94,7 +94,7 @@ public class Bubble : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
           Vector2 source = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y);
 
 
-          Vector2 normal = Math.RetreiveDirectionVector(rigidbody2d.position, source, true);
+          Vector2 normal = Math.RetrieveDirectionVector(rigidbody2d.position, source, true);
         
           if(InputHandler.Configuration.ReadKey(config, "grapple", InputHandler.KeyDirection.Down)) {
             is_interactable = false;
@@ -154,7 +154,7 @@ public class Bubble : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
     StandardTimer.StartTimer(existence_timer);
     StandardTimer.RunTimer(existence_timer);
 
-    if(StandardTimer.RetreiveTimerState(existence_timer) == TimerStates.Finished) {
+    if(StandardTimer.RetrieveTimerState(existence_timer) == TimerStates.Finished) {
       is_dying = true;
     }
     return;
@@ -206,13 +206,13 @@ public class Bubble : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
 
       Color current_color = sprite_renderer.color;
       
-      if(StandardTimer.RetreiveTimerState(opacity_delay_timer) == TimerStates.Finished) {
+      if(StandardTimer.RetrieveTimerState(opacity_delay_timer) == TimerStates.Finished) {
         sprite_renderer.color = new Color(current_color.r, current_color.g, current_color.b, current_color.a * 0.75f);
         StandardTimer.ResetTimer(opacity_delay_timer);      
       }
 
 
-      if(StandardTimer.RetreiveTimerState(opacity_timer) == TimerStates.Finished) {
+      if(StandardTimer.RetrieveTimerState(opacity_timer) == TimerStates.Finished) {
         Debug.Log("Destroying bubble");
         Destroy(gameObject);
       }

@@ -115,7 +115,7 @@ public class Player : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
     if(move_jump) { 
       move_jump = false;
 
-      int num_jumps = MovementHandler.JumpMovement.RetreiveAmountOfJumps(jump_movement);
+      int num_jumps = MovementHandler.JumpMovement.RetrieveAmountOfJumps(jump_movement);
       if(num_jumps != 0) {
         this.rigid_body.AddForce(this.up_force, ForceMode2D.Impulse);
         MovementHandler.JumpMovement.UseJump(jump_movement);
@@ -123,7 +123,7 @@ public class Player : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
 
 
     }
-    Debug.Log("num_jumps: " + MovementHandler.JumpMovement.RetreiveAmountOfJumps(this.jump_movement).ToString());
+    Debug.Log("num_jumps: " + MovementHandler.JumpMovement.RetrieveAmountOfJumps(this.jump_movement).ToString());
 
     if(move_down) {
       this.rigid_body.AddForce(this.down_force);
@@ -207,7 +207,7 @@ public class Player : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
   }
 
   private void SummonBubble() {
-    switch(StandardTimer.RetreiveTimerState(bubble_summon_cooldown_timer)) {
+    switch(StandardTimer.RetrieveTimerState(bubble_summon_cooldown_timer)) {
       case TimerStates.Waiting:
         if(use_bubble) {
           StandardTimer.StartTimer(bubble_summon_cooldown_timer);
@@ -243,7 +243,7 @@ public class Player : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
   }
 
   private void RunAnimator() {
-    if(use_bubble || StandardTimer.RetreiveTimerState(use_bubble_animation_timer) == TimerStates.Running) {
+    if(use_bubble || StandardTimer.RetrieveTimerState(use_bubble_animation_timer) == TimerStates.Running) {
       StandardTimer.StartTimer(use_bubble_animation_timer);
       StandardTimer.RunTimer(use_bubble_animation_timer);
       animator.Play("Summon");

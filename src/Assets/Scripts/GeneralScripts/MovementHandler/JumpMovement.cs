@@ -29,7 +29,7 @@ namespace MovementHandler
 
 
 
-        public static int RetreiveAmountOfJumps(JumpMovement jump_module)
+        public static int RetrieveAmountOfJumps(JumpMovement jump_module)
         {
             return jump_module.num_jumps;
         }

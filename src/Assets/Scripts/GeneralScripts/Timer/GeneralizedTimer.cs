@@ -74,7 +74,7 @@ namespace Timer
 
 
 
-        public static TimerStates RetreiveTimerState(StandardTimer standard_timer)
+        public static TimerStates RetrieveTimerState(StandardTimer standard_timer)
         {
             UpdateTimerState(standard_timer);
             return standard_timer.timer_state;
