@@ -8,11 +8,11 @@ public class IInteractableManager : MonoBehaviour
 
   private List<InputHandler.IInteractable> interactables;
 
-  private void IntiializeIIneractableManager() {
+  private void InitializeIInteractableManager() {
     this.interactables = new List<InputHandler.IInteractable>();
 
-    MonoBehaviour[] MonoBehaviour_List = FindObjectsOfType<MonoBehaviour>();
-    foreach (MonoBehaviour item in MonoBehaviour_List)
+    MonoBehaviour[] mono_behaviour_list = FindObjectsOfType<MonoBehaviour>();
+    foreach (MonoBehaviour item in mono_behaviour_list)
     {
       if(item is InputHandler.IInteractable) {
         this.interactables.Add((InputHandler.IInteractable) item);
@@ -35,7 +35,7 @@ public class IInteractableManager : MonoBehaviour
   }
   private void Start()
   {
-    IntiializeIIneractableManager();
+    InitializeIInteractableManager();
   }
 
   //-------------------------------------------------

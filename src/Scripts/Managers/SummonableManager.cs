@@ -11,12 +11,12 @@ public class SummonableManager : MonoBehaviour
     summonables = new List<Summon.Summonable>();
   }
 
-  public static void AddSummonable(SummonableManager summonable_manager, Summon.Summonable interactable_script) {
-    summonable_manager.summonables.Add(interactable_script);
+  public static void AddSummonable(SummonableManager summonable_manager, Summon.Summonable summonable) {
+    summonable_manager.summonables.Add(summonable);
   }
 
-  public static void RemoveSummonable(SummonableManager summonable_manager, Summon.Summonable interactable_script) {
-    summonable_manager.summonables.Remove(interactable_script);
+  public static void RemoveSummonable(SummonableManager summonable_manager, Summon.Summonable summonable) {
+    summonable_manager.summonables.Remove(summonable);
   }
 
   public static List<Summon.Summonable> RetrieveSummonableList(SummonableManager summonable_manager) {

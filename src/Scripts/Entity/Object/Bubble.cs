@@ -230,7 +230,7 @@ public class Bubble : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
 
   }
 
-  private void ApplyDestroyingObjectBehvaiors() {
+  private void ApplyDestroyingObjectBehaviors() {
     ApplyOpacityChanges();
   }
 
@@ -271,7 +271,7 @@ public class Bubble : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
     CheckInteractables();
     DetermineColor();
     RunExistenceTimer();
-    ApplyDestroyingObjectBehvaiors();
+    ApplyDestroyingObjectBehaviors();
 
     return;
   }
