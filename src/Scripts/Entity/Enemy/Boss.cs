@@ -79,7 +79,7 @@ public class Boss : MonoBehaviour {
       
       if(StandardTimer.RetrieveTimerState(timer) == TimerStates.Finished) {
         current_movement += 1;
-        StandardTimer.ResetTimer(timer);;
+        StandardTimer.ResetTimer(timer);
       }
     } else if(current_movement == 2) {
       rigid_body.AddForce(down_force);
@@ -89,7 +89,7 @@ public class Boss : MonoBehaviour {
         StandardTimer.ResetTimer(timer);
       }
     } else {
-      rigid_body.velocity = new Vector3(0.0f, 0.0f);
+      rigid_body.velocity = new Vector2(0.0f, 0.0f);
 
       if(StandardTimer.RetrieveTimerState(timer) == TimerStates.Finished) {
         current_movement = 0;

@@ -89,9 +89,9 @@ public class Player : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
 
     // Cap Horizontal Movement
     if(this.rigid_body.velocity.x > 0.8f) {
-      this.rigid_body.AddForce(new Vector2(-3.0f, 0.0f));
+      this.rigid_body.AddForce(this.left_force);
     } else if (this.rigid_body.velocity.x < -0.8f) {
-      this.rigid_body.AddForce(new Vector2(3.0f, 0.0f));
+      this.rigid_body.AddForce(this.right_force);
     }
 
     if(this.rigid_body.velocity.y > 1.5) {
@@ -133,8 +133,8 @@ public class Player : MonoBehaviour, HealthHandler.IDamageable, InputHandler.IIn
       if(this.rigid_body.velocity.x < 0.03f && this.rigid_body.velocity.x > -0.03f) {
         this.rigid_body.velocity = new Vector2(0.0f, this.rigid_body.velocity.y);
       } else {
-        float X = 0.3f;
-        this.rigid_body.AddForce(new Vector2(-this.rigid_body.velocity.x/X, 0.0f));
+        float slow_down_time = 0.3f;
+        this.rigid_body.AddForce(new Vector2(-this.rigid_body.velocity.x/slow_down_time, 0.0f));
       }
 
     }
