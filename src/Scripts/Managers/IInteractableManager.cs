@@ -14,8 +14,8 @@ public class IInteractableManager : MonoBehaviour
     MonoBehaviour[] mono_behaviour_list = FindObjectsOfType<MonoBehaviour>();
     foreach (MonoBehaviour item in mono_behaviour_list)
     {
-      if(item is InputHandler.IInteractable) {
-        this.interactables.Add((InputHandler.IInteractable) item);
+      if(item is InputHandler.IInteractable interactable) {
+        this.interactables.Add(interactable);
       }
     }
 
